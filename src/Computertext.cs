@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class Computertext : MonoBehaviour
+{		
+	float baseY;
+	float Angle;
+	public float strenght;
+	
+	void Start ()
+	{
+		// Random start phase so that many texts do not sway together.
+		Angle = Random.Range(0,Mathf.PI*2);
+		// The sway is on x, so the stored base is the starting x.
+		baseY = transform.position.x;
+	}
+	
+	void FixedUpdate ()
+	{
+		Angle += strenght * 8;
+		Vector3 pos = transform.position;
+		// Swings x by ±strenght around the base; the phase step per tick also grows with strenght.
+		pos.x = baseY + Mathf.Sin(Angle) * strenght ; 
+		transform.position = pos;
+	}
+}
