@@ -58,9 +58,8 @@ public class GameStateXML : MonoBehaviour {
 	public static void CreateXML(string _FileName, string _data){
 		string path= Application.dataPath;
 		StreamWriter writer;
-		// Builds the path with a backslash separator inside Application.dataPath. Any existing
-		// file is deleted and rewritten.
-		FileInfo t = new FileInfo(path+"\\"+_FileName);
+		// The file sits inside Application.dataPath. Any existing file is deleted and rewritten.
+		FileInfo t = new FileInfo(Path.Combine(path, _FileName));
 		if(!t.Exists){
 			writer = t.CreateText();
 		}else{
@@ -75,7 +74,7 @@ public class GameStateXML : MonoBehaviour {
 	public static string LoadXML(string _FileName){
 		string path = Application.dataPath;
 		// Throws if the file does not exist.
-		StreamReader r = File.OpenText(path+"\\"+_FileName);
+		StreamReader r = File.OpenText(Path.Combine(path, _FileName));
 		string _data = r.ReadToEnd();
 		r.Close();
 		return _data;
