@@ -48,7 +48,7 @@ public abstract class World : IDisposable
 			if (build != null) build();
 		});
 		GameObject player = (GameObject)UnityEngine.Object.Instantiate(Scenes.PlayerPrefab, Vector3.zero, Quaternion.identity);
-		player.GetComponent<PauseMenu>().subText = "";
+		player.GetComponent<PauseMenu>().CharacterPrefab = Scenes.PlayerPrefab;
 		player.GetComponent<CharacterScript>().enabled = false;
 		Application.LoadLevel(level);
 		Host.Step(2);
