@@ -68,9 +68,7 @@ public class PowerControl : MonoBehaviour
 			temp.layer=LayerMask.NameToLayer("IngoreCollison");
 			temp.name="Solar"+i;
 			temp.transform.localScale=pStation.transform.collider.bounds.extents*.2f;
-			// The marker is placed from AllRooms[i]'s parent rather than the station's own parent,
-			// so there must be at least as many rooms as stations.
-			Vector3 v=pStation.transform.localPosition*.1f+AllRooms[i].transform.parent.position;
+			Vector3 v=pStation.transform.localPosition*.1f+pStation.transform.parent.position;
 			v.y++;
 			temp.transform.position=v+baseRoom;
 		}

@@ -57,7 +57,7 @@ namespace UnityEngine
 			}
 		}
 
-		// The distance at which the ray enters the turned box; a ray starting inside misses it.
+		// The distance at which the ray enters the turned box; a ray starting inside or on it misses it.
 		internal bool Cast(Ray ray, out float distance, out Vector3 normal)
 		{
 			distance = 0; normal = Vector3.zero;
@@ -68,16 +68,17 @@ namespace UnityEngine
 			for (int i = 0; i < 3; i++)
 			{
 				float oi = i == 0 ? o.x : i == 1 ? o.y : o.z, di = i == 0 ? d.x : i == 1 ? d.y : d.z, hi = i == 0 ? h.x : i == 1 ? h.y : h.z;
-				if (Math.Abs(di) < 1e-9f)
+				if (Math.Abs(di) < 1e-6f)
 				{
-					if (Math.Abs(oi) > hi) return false;
+					// A ray along a face (as the next beam segment's end at a mirror) does not enter.
+					if (Math.Abs(oi) > hi - 1e-4f) return false;
 					continue;
 				}
 				float t1 = (-hi - oi) / di, t2 = (hi - oi) / di;
 				if (Math.Min(t1, t2) > enter) { enter = Math.Min(t1, t2); axis = i; }
 				exit = Math.Min(exit, Math.Max(t1, t2));
 			}
-			if (axis < 0 || enter > exit || enter < 0) return false;
+			if (axis < 0 || enter > exit || enter < 1e-4f) return false;
 			float sign = (axis == 0 ? d.x : axis == 1 ? d.y : d.z) > 0 ? -1 : 1;
 			normal = r * new Vector3(axis == 0 ? sign : 0, axis == 1 ? sign : 0, axis == 2 ? sign : 0);
 			distance = enter;
@@ -187,10 +188,11 @@ namespace UnityEngine
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
 		{
 			hitInfo = new RaycastHit { distance = float.PositiveInfinity };
+			// Of colliders the ray reaches at the same point, the one made first is hit.
 			foreach (Collider c in Host.LiveComponents<Collider>())
 			{
 				float d; Vector3 n;
-				if (!c.Live || c.go.layer == 2 || !c.Cast(ray, out d, out n) || d > distance || d >= hitInfo.distance) continue;
+				if (!c.Live || c.go.layer == 2 || !c.Cast(ray, out d, out n) || d > distance || d >= hitInfo.distance - 1e-4f) continue;
 				hitInfo = new RaycastHit { point = ray.origin + ray.direction * d, normal = n, distance = d, collider = c };
 			}
 			return hitInfo.collider != null;
