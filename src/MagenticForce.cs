@@ -56,9 +56,9 @@ public class MagenticForce : MonoBehaviour
 	}
 
 	public float getForce(){
-		// Sin takes radians but eulerAngles gives degrees, so the sign changes every π degrees of
-		// y rotation.
-		float afforce = force*Mathf.Sin(transform.rotation.eulerAngles.y);
+		// The y rotation in degrees turns into radians for Sin: a magnet turned 90 pushes with its
+		// force, turned 270 pulls with it.
+		float afforce = force*Mathf.Sin(transform.rotation.eulerAngles.y*Mathf.PI/180f);
 		return afforce;
 	}
 

@@ -145,6 +145,23 @@ public class PuzzleTests : World
 	}
 
 	[Fact]
+	public void AMagnetTurnedAroundPushesAsHardAsItPulled()
+	{
+		Controls c = null;
+		GameObject player = Spawn(() => c = Magnets(true));
+		Press(player, c, 1);
+		Press(player, c, 3);
+		Press(player, c, 1);
+		Rigidbody upper = c.Magnets[1].rigidbody;
+		float pull = upper.velocity.y;
+		c.Magnets[1].transform.rotation = Quaternion.Euler(0, 270, 0);
+		upper.velocity = Vector3.zero;
+		Host.Step();
+		Assert.True(pull < 0);
+		Assert.Equal(-pull, upper.velocity.y, 4);
+	}
+
+	[Fact]
 	public void DigitsWrapMagnetButtonSplitsCurrentAndRodsGateAll()
 	{
 		Controls c = null;
