@@ -210,7 +210,6 @@ public class PlayerJobsTests : World
 	public void AtNoHealthThePlayerDiesAndCanRestart()
 	{
 		player = Spawn(() => Room("Shaft", new Vector3(0, -1.3f, 0), new Vector3(6, 40, 6)));
-		Menu.CharacterPrefab = Scenes.PlayerPrefab;
 		player.transform.position = new Vector3(0, 20, 0);
 		Host.Seconds(3);
 		Assert.True(Vitals.Health <= 0);
