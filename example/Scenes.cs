@@ -1,5 +1,5 @@
-// The example host's scenes: only the objects the scripts look up, with blank placeholders for
-// missing art and sound. Scene 0 is the menu with the intro, 1 to 3 the levels; the player is a
+// The example host's scenes: only the objects the scripts look up, and a floor and a dry room where
+// the player starts each level, with blank placeholders for missing art and sound. Scene 0 is the menu with the intro, 1 to 3 the levels; the player is a
 // prefab kept out of the scene.
 using UnityEngine;
 
@@ -14,7 +14,11 @@ public static class Scenes
 		Skin = new GUISkin();
 		PlayerPrefab = BuildPlayer();
 		Host.Register(0, BuildMenu);
-		for (int level = 1; level <= 3; level++) Host.Register(level, BuildLevel);
+		for (int level = 1; level <= 3; level++)
+		{
+			int built = level;
+			Host.Register(level, () => BuildLevel(built));
+		}
 	}
 
 	public static GameObject Make(string name, GameObject parent = null)
@@ -138,10 +142,49 @@ public static class Scenes
 		return go;
 	}
 
-	public static void BuildLevel()
+	// Where MainMenu, MenuStartAnimation and PauseMenu spawn the player in levels 1 to 3.
+	static readonly Vector3[] ChapterStarts = { new Vector3(142.8217f, 2.829016f, 96.37688f), new Vector3(9.105382f, 3.753112f, 130.4121f), new Vector3(-131.2107f, 3.180382f, 9.717048f) };
+
+	/// <summary>The level's cursor GUI, and a floor and a dry hall around its chapter start.</summary>
+	public static void BuildLevel(int level)
 	{
 		GameObject gui = Make("GUI");
 		Make("BgCursor", gui).AddComponent<GUITexture>();
 		Make("DoCursor", gui).AddComponent<GUITexture>();
+		Ground(ChapterStarts[level - 1], "Chapter start");
+	}
+
+	/// <summary>A floor, and a dry room on it, around a place where the player stands.</summary>
+	public static RoomPrefs Ground(Vector3 at, string room)
+	{
+		Box("Floor", at + new Vector3(0, -1.5f, 0), new Vector3(60, 1, 60));
+		return Room(room, at + new Vector3(0, -1.3f, 0), new Vector3(20, 8, 20));
+	}
+
+	/// <summary>A solid box, as a floor, a wall or a target.</summary>
+	public static GameObject Box(string name, Vector3 at, Vector3 size, string tag = "Untagged")
+	{
+		GameObject box = Make(name);
+		box.tag = tag;
+		box.transform.position = at;
+		box.AddComponent<BoxCollider>().size = size;
+		box.AddComponent<MeshRenderer>();
+		return box;
+	}
+
+	/// <summary>A room as the levels hold it: a trigger box from its floor up, "Light" and "Water".</summary>
+	public static RoomPrefs Room(string name, Vector3 at, Vector3 size, float waterlevel = 0.3f)
+	{
+		GameObject room = Make(name);
+		room.transform.position = at;
+		BoxCollider box = room.AddComponent<BoxCollider>();
+		box.isTrigger = true;
+		box.size = size;
+		box.center = new Vector3(0, size.y / 2, 0);
+		Make("Light", room);
+		Make("Water", room).AddComponent<MeshRenderer>().materials = new[] { new Material("Water"), new Material("Deep water") };
+		RoomPrefs prefs = room.AddComponent<RoomPrefs>();
+		prefs.waterlevel = waterlevel;
+		return prefs;
 	}
 }

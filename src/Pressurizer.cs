@@ -70,11 +70,12 @@ public class Pressurizer : MonoBehaviour {
 		
 	
 	/// <summary>
-	/// Returns the full request when StoredPressure covers it. Otherwise it sets StoredPressure to
-	/// 0 and returns 0.
+	/// Takes the full request out of StoredPressure and returns it when StoredPressure covers it.
+	/// Otherwise it sets StoredPressure to 0 and returns 0.
 	/// </summary>
 	public float Use(float Value){	// Fall fyrir Takki outta storagePressure
 		if(StoredPressure >= Value){
+			StoredPressure -= Value;
 			return Value;
 		}else{
 			StoredPressure = 0;

@@ -65,7 +65,7 @@ public class SceneTests : World
 	static void Hit(Bacteria creature, string tag, float force)
 	{
 		Collider rock = Box("Rock", new Vector3(0, 0, 6), Vector3.one, tag).GetComponent<Collider>();
-		Host.Send(creature.gameObject, "OnCollisionEnter", new Collision { collider = rock, impactForceSum = new Vector3(0, force, 0) });
+		Host.Send(creature.gameObject, "OnCollisionEnter", new Collision { collider = rock, relativeVelocity = new Vector3(0, force, 0) });
 	}
 
 	Material DoorMarker { get { return panel.transform.Find("0").GetComponent<MeshRenderer>().material; } }

@@ -362,6 +362,24 @@ public class StationTests : World
 	}
 
 	[Fact]
+	public void PressurizerTakesWhatItDrainsFromItsStoreAndStopsWhenItIsUsedUp()
+	{
+		RoomPrefs room = null;
+		Pressurizer pump = null;
+		player = Spawn(() =>
+		{
+			room = Room("Flooded", new Vector3(40, 0, 0), new Vector3(10, 8, 10), 5);
+			pump = Pump(null, 40, 0, room);
+			pump.Open = true;
+			pump.factor = 0.1f;
+		});
+		Assert.InRange(pump.StoredPressure, 1, 99);
+		Host.Seconds(3);
+		Assert.Equal(0, pump.StoredPressure);
+		Assert.Equal(5 - 100 / (9.4f * 9.4f), room.waterlevel, 3);
+	}
+
+	[Fact]
 	public void FogFollowsTheRoomThePlayerEnters()
 	{
 		player = Spawn(() =>

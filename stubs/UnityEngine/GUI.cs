@@ -55,7 +55,7 @@ namespace UnityEngine
 
 		public static float HorizontalScrollbar(Rect position, float value, float size, float leftValue, float rightValue, GUIStyle style)
 		{
-			Record("Scrollbar", "", value);
+			Record("Scrollbar", "", size);
 			return value;
 		}
 	}
