@@ -1,6 +1,6 @@
 // The example host's scenes: only the objects the scripts look up, and a floor and a dry room where
-// the player starts each level, with blank placeholders for missing art and sound. Scene 0 is the menu with the intro, 1 to 3 the levels; the player is a
-// prefab kept out of the scene.
+// the player starts each level, with blank placeholders for missing art and sound. Scene 0 is the
+// menu with the intro, 1 to 3 the levels; the player is a prefab kept out of the scene.
 using UnityEngine;
 
 public static class Scenes
@@ -145,7 +145,7 @@ public static class Scenes
 	// Where MainMenu, MenuStartAnimation and PauseMenu spawn the player in levels 1 to 3.
 	static readonly Vector3[] ChapterStarts = { new Vector3(142.8217f, 2.829016f, 96.37688f), new Vector3(9.105382f, 3.753112f, 130.4121f), new Vector3(-131.2107f, 3.180382f, 9.717048f) };
 
-	/// <summary>The level's cursor GUI, and a floor and a dry hall around its chapter start.</summary>
+	/// <summary>The level's cursor GUI, and a floor and a dry room around its chapter start.</summary>
 	public static void BuildLevel(int level)
 	{
 		GameObject gui = Make("GUI");
@@ -155,10 +155,10 @@ public static class Scenes
 	}
 
 	/// <summary>A floor, and a dry room on it, around a place where the player stands.</summary>
-	public static RoomPrefs Ground(Vector3 at, string room)
+	public static void Ground(Vector3 at, string room)
 	{
 		Box("Floor", at + new Vector3(0, -1.5f, 0), new Vector3(60, 1, 60));
-		return Room(room, at + new Vector3(0, -1.3f, 0), new Vector3(20, 8, 20));
+		Room(room, at + new Vector3(0, -1.3f, 0), new Vector3(20, 8, 20));
 	}
 
 	/// <summary>A solid box, as a floor, a wall or a target.</summary>

@@ -36,8 +36,8 @@ public abstract class World : IDisposable
 
 	/// <summary>
 	/// Spawns the example's player as the menu does, loads the level with the test's own objects
-	/// beside the level's own and a floor and a dry "Hall" at the origin, and closes the level's intro note; the
-	/// player stands at the origin, facing +z, its camera 0.7 up.
+	/// beside the level's own and a floor and a dry "Hall" at the origin, and closes the level's
+	/// intro note; the player stands at the origin, facing +z, its camera 0.7 up.
 	/// </summary>
 	protected GameObject Spawn(Action build = null, int level = 1)
 	{
