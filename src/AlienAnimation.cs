@@ -38,10 +38,13 @@ public class AlienAnimation : MonoBehaviour {
 
 			light.intensity = Mathf.Sin(Time.time*4)+1;
 			audio.pitch = Time.timeScale;
-			// Near-zero timescale also mutes extraobjects[0], whose pitch is otherwise not tied to
-			// it.
+			// Near-zero timescale also mutes extraobjects[0]; once time runs again a muted one gets
+			// pitch 1 back, and a pitch set elsewhere (as AlienPuzzle sets it) is left alone.
 			if(Time.timeScale < 0.1f) {
 				extraobjects[0].audio.pitch = 0.0f;
+			}
+			else if(extraobjects[0].audio.pitch == 0.0f) {
+				extraobjects[0].audio.pitch = 1.0f;
 			}
 			// Loops a section of the clip: once playback passes size seconds it jumps back to
 			// speed seconds.

@@ -599,8 +599,8 @@ GetComponent<PauseMenu>().Note(true,"Level3", "What is going on here?",true);
 		yield return StartCoroutine(NextFade());
 		yield return new WaitForSeconds(8f);
 		yield return StartCoroutine(NextFade());
-		// count is at least 4 by this point, so this loop does not end unless count drops below 4.
-		while(count >= 4)
+		// Holds until the last NextFade has taken count past 4, then fades the label out.
+		while(count <= 4)
 		{
 			yield return null;
 		}

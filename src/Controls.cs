@@ -18,13 +18,13 @@ public class Controls : MonoBehaviour
 		MagnetText = transform.GetComponentInChildren<TextMesh>();
 		Magnets = MagnetGroup.GetComponentsInChildren<MagenticForce>();
 		// Sorts the magnets by height, lowest first, so index 0 is the bottom magnet. Each
-		// magnet's slot is the count of magnets strictly below it; two magnets at the same height
-		// get the same slot, and one slot stays null.
+		// magnet's slot is the count of magnets below it; of two magnets at the same height the
+		// one found later counts the other as below, so every slot is filled.
 		MagenticForce[] orderedList = new MagenticForce[MagnetGroup.GetComponentsInChildren<MagenticForce>().Length];
 		for(int i=0; i<MagnetGroup.GetComponentsInChildren<MagenticForce>().Length;i++){
 			int count=0;
 			for(int j=0; j<MagnetGroup.GetComponentsInChildren<MagenticForce>().Length;j++){
-				if(Magnets[i].transform.position.y>Magnets[j].transform.position.y){
+				if(Magnets[i].transform.position.y>Magnets[j].transform.position.y || (Magnets[i].transform.position.y==Magnets[j].transform.position.y && i>j)){
 					count++;
 				}
 			}

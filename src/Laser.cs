@@ -108,7 +108,6 @@ public class Laser : MonoBehaviour {
 		for(int i = 0; i < bounces; i ++){
 			RaycastHit hit;
 			if(Physics.Raycast(startPos, direction, out hit)){
-				// Segments whose ray hits nothing keep their previous state and are not hidden.
 				lasers[i].GetComponent<MeshRenderer>().enabled = !endTrace;
 				lasers[i].collider.enabled = !endTrace;
 				lasers[i].GetComponentInChildren<Light>().enabled = !endTrace;
@@ -140,6 +139,12 @@ public class Laser : MonoBehaviour {
 				lasers[i].transform.rotation = Quaternion.LookRotation(direction)*Quaternion.Euler( 90, 0f, 0f);
 				startPos = hit.point;
 				direction = reflectAngle;
+			}else{
+				// A ray that hits nothing ends the trace, so this and every later segment is hidden.
+				endTrace = true;
+				lasers[i].GetComponent<MeshRenderer>().enabled = false;
+				lasers[i].collider.enabled = false;
+				lasers[i].GetComponentInChildren<Light>().enabled = false;
 			}
 		} 
 	}

@@ -56,9 +56,9 @@ public class MainMenu : MonoBehaviour
             transform.Rotate(new Vector3(1, 0, 0), -Fall * Fall);
             Fall += 0.02f;
 
-            // Compares the quaternion x component, not an angle in degrees; the splash replays
-            // every tick while past this threshold.
-            if (transform.rotation.x <= -0.7)
+            // Compares the quaternion x component, not an angle in degrees; past this threshold
+            // the splash starts once and is not restarted while it plays.
+            if (transform.rotation.x <= -0.7 && !audioSplash.isPlaying)
             {
                 audioSplash.Play();
             }

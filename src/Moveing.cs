@@ -21,13 +21,14 @@ public class Moveing : MonoBehaviour {
         // This is the same Transform as the one being moved, not a snapshot, so each step lerps
         // from the current pose and the motion eases out.
         Transform start = transform;
-        // Steps every 0.02 s; the fraction i*0.02 only goes from 0 to 1 when time is 1.
+        // Steps every 0.02 s for time seconds; the fraction reaches 1 on the last step, so the
+        // object lands on the target.
         int t = (int)(time / 0.02f);
 
         for (int i = 0; i < t; i++)
         {
-            transform.position = Vector3.Lerp(start.position, target.position, i * 0.02f);
-            transform.rotation = Quaternion.Lerp(start.rotation, target.rotation, i * 0.02f);
+            transform.position = Vector3.Lerp(start.position, target.position, (i + 1f) / t);
+            transform.rotation = Quaternion.Lerp(start.rotation, target.rotation, (i + 1f) / t);
             yield return new WaitForSeconds(0.02f);
         }
     }

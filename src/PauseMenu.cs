@@ -62,8 +62,8 @@ public class PauseMenu : MonoBehaviour {
 			// Index 1 must exist in the skin's customStyles array.
 			GUI.Label(new Rect((Screen.width-width)*0.5f,(Screen.height-height)*0.5f -height- offset,width,height),"You died",myGUISkin.customStyles[1]);
 
-			// The button background is reset here; nothing else in the class changes it.
-			myGUISkin.button.normal.background = savedTex;
+			// The box background is put back to the saved one here, as after a note.
+			myGUISkin.box.normal.background = savedTex;
 			for(int loop = 0; loop < Names.Length; loop++){
 				// Centers the whole stack: with 2 buttons the first sits half an offset above
 				// center and the second half an offset below.

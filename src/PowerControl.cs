@@ -664,7 +664,7 @@ public class PowerControl : MonoBehaviour
 					if(ShowState==0)
 					{
 						if(AllDoors[i].Locked==true)
-							transform.Find(i.ToString()).GetComponent<MeshRenderer>().material=PoweredMaterialT;
+							transform.Find(i.ToString()).GetComponent<MeshRenderer>().material=OffMaterialT;
 						else
 							transform.Find(i.ToString()).GetComponent<MeshRenderer>().material=OffMaterialT;
 					}
@@ -720,7 +720,8 @@ public class PowerControl : MonoBehaviour
 			{
 				AllDoors[i].setPowered(false);
 				door.setPowered(true);
-				transform.Find(i.ToString()).GetComponent<MeshRenderer>().material=OffMaterialT;
+				if(ShowState==0)
+					transform.Find(i.ToString()).GetComponent<MeshRenderer>().material=OffMaterialT;
 				break;
 			}
 		}
@@ -728,7 +729,8 @@ public class PowerControl : MonoBehaviour
 		{
 			if(AllDoors[i]==door&&door.Powered==true)
 			{
-				transform.Find(i.ToString()).GetComponent<MeshRenderer>().material=OnMaterialT;
+				if(ShowState==0)
+					transform.Find(i.ToString()).GetComponent<MeshRenderer>().material=OnMaterialT;
 				break;
 			}
 		}

@@ -113,6 +113,7 @@ public class Switch : MonoBehaviour {
 			Switch[] switches = transform.parent.GetComponentsInChildren<Switch>();
 			for(int i = transform.parent.GetComponentsInChildren<Switch>().Length, k = 0;k < i; k++){
 				switches[k].State = State;
+				switches[k].CancelInvoke("toggle2"); // A toggle drops any close still pending.
 				switches[k].localUpdate();	// Breyta og uppfæra allt í öllum Controlum! sem innihaldast í PARENTinu þeirra allra !!!
 			}
 			

@@ -86,7 +86,7 @@ public class Tranferer : MonoBehaviour {
 					// exactly 0 or 100 puts the door back to sleep.
 					Open += 2;
 					DoorUpdate();
-				}else if(Open > 0){ // Ef hurðin er að lokast !
+				}else if(!isOpen && Open > 0){ // Ef hurðin er að lokast !
 					Open -= 2;
 					DoorUpdate(); // Snúa door
 				}

@@ -181,11 +181,11 @@ public class SceneTests : World
 			box.target = Scenes.Make("Target").transform;
 			box.target.position = new Vector3(3, 0.7f, 6);
 			box.target.rotation = Quaternion.Euler(0, 90, 0);
-			box.time = 1;
+			box.time = 0.2f;
 		});
 		Host.Mouse(0);
-		Host.Seconds(1.2f);
-		Assert.True(Vector3.Distance(box.transform.position, box.target.position) < 0.01f);
+		Host.Seconds(0.4f);
+		Assert.True(Vector3.Distance(box.transform.position, box.target.position) < 0.001f);
 		Assert.Equal(90, box.transform.eulerAngles.y, 1);
 	}
 
