@@ -662,12 +662,7 @@ public class PowerControl : MonoBehaviour
 					PowerOut[powerGroup]-= energyDoor;
 					AllDoors[i].setPowered(false);
 					if(ShowState==0)
-					{
-						if(AllDoors[i].Locked==true)
-							transform.Find(i.ToString()).GetComponent<MeshRenderer>().material=OffMaterialT;
-						else
-							transform.Find(i.ToString()).GetComponent<MeshRenderer>().material=OffMaterialT;
-					}
+						transform.Find(i.ToString()).GetComponent<MeshRenderer>().material=OffMaterialT;
 					else
 						transform.Find(i.ToString()).GetComponent<MeshRenderer>().material=NoPowerMaterialT;
 				}
