@@ -49,8 +49,8 @@ public class AlienMagnetLaser : MonoBehaviour {
 			generators[i].GetComponent<AlienAnimation>().bool1 = false;
 		}
 		for (int i = 0; i < 4; i++) {
-			if(lasers[i].GetComponent<Laser>().goalObj != null) {
-				lasers[i].GetComponent<Laser>().goalObj.transform.parent.GetComponent<AlienAnimation>().bool1 = true;
+			if(lasers[i].goalObj != null) {
+				lasers[i].goalObj.transform.parent.GetComponent<AlienAnimation>().bool1 = true;
 			}
 		}
 		
@@ -67,7 +67,7 @@ public class AlienMagnetLaser : MonoBehaviour {
 			Vector3 pos;
 			// Grows the button from 10% to full height over about 0.9 s, keeping its base fixed by
 			// placing its centre at half its height.
-			for(float t = 0.1f; t < 1.0f; t += (Time.deltaTime*1.0f)) {
+			for(float t = 0.1f; t < 1.0f; t += Time.deltaTime) {
 				button.audio.pitch += (-0.02f + Random.value*0.12f);
 				
 				pos = button.transform.localPosition;
@@ -86,7 +86,7 @@ public class AlienMagnetLaser : MonoBehaviour {
 			button.transform.localScale = pos;
 			
 			foreach(Laser l in lasers) {
-				l.GetComponent<Laser>().enabled = true;
+				l.enabled = true;
 			}
 		}
 	}

@@ -43,8 +43,8 @@ public class Controls : MonoBehaviour
 			return;
 		}
 		// For place 1, the limit is 90; a value of 90 wraps to 0.
-		if(Current[place] < 9f*Mathf.Pow(10f, (float)place)){
-			Current[place] += (int)Mathf.Pow(10f, (float)place);
+		if(Current[place] < 9f*Mathf.Pow(10f, place)){
+			Current[place] += (int)Mathf.Pow(10f, place);
 		}else{
 			Current[place] = 0;
 		}

@@ -10,7 +10,7 @@ public class Filler : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// World y of the bottom edge of this opening. Height 2 at y 5 gives 4.
-		Offset = (transform.position.y - ((float)Height)/ (2f));
+		Offset = (transform.position.y - Height/2f);
 		RoomPrefs1 = Room1.GetComponent<RoomPrefs>();
 	}
 	
@@ -18,11 +18,11 @@ public class Filler : MonoBehaviour {
 	void FixedUpdate () {
 		// Dry height of the opening, sampled 0.3 below its bottom. Inflow is length × dry height ×
 		// 2, capped at the full opening area and at the room's remaining air.
-		float h = ((float)Height) - RoomPrefs1.getWaterlevel(Offset-0.3f);
-		float V = h  * (float)Leght;
+		float h = Height - RoomPrefs1.getWaterlevel(Offset-0.3f);
+		float V = h  * Leght;
 		
-		if(V > ((float)Height)*(float)Leght){
-			V = ((float)Height)*(float)Leght;
+		if(V > Height*Leght){
+			V = Height*Leght;
 		}
 
 		float A = V*2f;
