@@ -8,8 +8,8 @@ public class HealthandAir : MonoBehaviour {
 	public int Air = 30;
 	float WaterVolume;
 	public GameObject partSys;
-	float lastY2;
-	float prevlastY2;
+	float lastVelocityY;
+	float prevVelocityY;
 	public AudioClip WaterDeep;
 	public AudioClip WaterNormal;
 	public AudioClip WaterShallow;
@@ -44,28 +44,28 @@ public class HealthandAir : MonoBehaviour {
 		// In the air, this keeps the last two vertical speeds. On landing, the last sample is
 		// compared with the one before it.
 		if(!GetComponent<CharacterController>().isGrounded){
-			prevlastY2 = lastY2;
-			lastY2 = GetComponent<CharacterController>().velocity.y;
+			prevVelocityY = lastVelocityY;
+			lastVelocityY = GetComponent<CharacterController>().velocity.y;
 		}else{
 			// Requires that the fall was not still speeding up sharply, that is, the last speed
 			// was at most twice the previous one in magnitude.
-			if(prevlastY2*2f <= lastY2){
-				if(lastY2 < -10f){
+			if(prevVelocityY*2f <= lastVelocityY){
+				if(lastVelocityY < -10f){
 					// Damage is (speed + 9)², so falls faster than 10 do at least 1. A speed of
 					// -14 gives 25.
-					lastY2 += 9f;
-					doDamage((int)(lastY2*lastY2*1f));
+					lastVelocityY += 9f;
+					doDamage((int)(lastVelocityY*lastVelocityY));
 					transform.Find("Falling").audio.clip = FallHitDmg;
-					transform.Find("Falling").audio.volume = Mathf.Clamp(-lastY2/8f, 0.25f, 1f);
+					transform.Find("Falling").audio.volume = Mathf.Clamp(-lastVelocityY/8f, 0.25f, 1f);
 					transform.Find("Falling").audio.Play();
-				}else if(lastY2 < -2f){
+				}else if(lastVelocityY < -2f){
 					transform.Find("Falling").audio.clip = FallHit;
-					transform.Find("Falling").audio.volume = Mathf.Clamp(-lastY2/20f, 0.1f, 1f);
+					transform.Find("Falling").audio.volume = Mathf.Clamp(-lastVelocityY/20f, 0.1f, 1f);
 					transform.Find("Falling").audio.Play();
 				}
 			}
 			// Reset on every grounded tick so one landing is counted only once.
-			lastY2 = 0f;
+			lastVelocityY = 0f;
 		}
 		// Head underwater: the body is 0.75 above the water line. The same threshold drains air in
 		// doHealthandAir.

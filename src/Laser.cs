@@ -36,7 +36,7 @@ public class Laser : MonoBehaviour {
 			// Later segments are dimmer. With 10 bounces, segment 0 has intensity 200 and segment
 			// 9 has 20.
 			lightthing.GetComponentInChildren<Light>().intensity = (bounces-i)*20f;
-			lightthing.GetComponentInChildren<Light>().range = ((float)bounces-1f)*0.05f;
+			lightthing.GetComponentInChildren<Light>().range = (bounces-1f)*0.05f;
 			lightthing.transform.parent = lasers[i].transform;
 		}
 		UpdateRaycast2();
@@ -132,10 +132,10 @@ public class Laser : MonoBehaviour {
 				// A Unity cylinder is 2 units tall along y, so half the hit distance is used as
 				// the y scale. The extra 90° tilts y onto the beam.
 				Vector3 Middle = (hit.point+startPos)*0.5f;
-				Vector3 health = (hit.point - startPos);
+				Vector3 segment = (hit.point - startPos);
 				lasers[i].transform.GetChild(0).position = hit.point - direction*0.005f;
 				lasers[i].transform.position = Middle;
-				lasers[i].transform.localScale= new Vector3((bounces-i)*0.0025f,health.magnitude*0.5f,(bounces-i)*0.0025f);
+				lasers[i].transform.localScale= new Vector3((bounces-i)*0.0025f,segment.magnitude*0.5f,(bounces-i)*0.0025f);
 				lasers[i].transform.rotation = Quaternion.LookRotation(direction)*Quaternion.Euler( 90, 0f, 0f);
 				startPos = hit.point;
 				direction = reflectAngle;
