@@ -67,14 +67,14 @@ public class AlienAnimation : MonoBehaviour {
 		switch (alienType) {
 			case AlienType.Circling:
 				transform.Rotate(Time.deltaTime * size*new Vector3(0,10,0));
-				Vector3 zort = transform.localPosition;
-				zort.y = StartPos.y + Mathf.Sin(angle) * speed; // sine function in y, cos in x
-				transform.localPosition = zort;
+				Vector3 localPos = transform.localPosition;
+				localPos.y = StartPos.y + Mathf.Sin(angle) * speed; // sine function in y, cos in x
+				transform.localPosition = localPos;
 				break;
 			case AlienType.Moveing:
-				zort = transform.Find("AreaBase3Alien2/Sphere").localPosition;
-				zort.y = 64.0f+30.0f * size * 0.01f;
-				transform.Find("AreaBase3Alien2/Sphere").localPosition = zort;
+				localPos = transform.Find("AreaBase3Alien2/Sphere").localPosition;
+				localPos.y = 64.0f+30.0f * size * 0.01f;
+				transform.Find("AreaBase3Alien2/Sphere").localPosition = localPos;
 				break; 
 			case AlienType.Rotating:
 				Quaternion rot = transform.localRotation;
@@ -175,13 +175,13 @@ public class AlienAnimation : MonoBehaviour {
 		yield return new WaitForSeconds(6.0f);
 		
 		Screen.lockCursor = !Screen.lockCursor;
-		string ssr = "After you pressed the button you start to hear weird sounds.\n" +
+		string revelation = "After you pressed the button you start to hear weird sounds.\n" +
 			"It kind of sounds like a weird language.\n\n" +
 			"Then you suddenly realize what this is. You used the three frequencies to change the properties" + 
 			" of the beam and when you pressed the button the beam searched for a signal, or something...\n\n" + 
 			"...and it got something. The machine picked up a signal from outer space. There are other species" +
 			" out there, right now.\n\nWe are definitely not alone!";
-		GameObject.FindGameObjectWithTag("Player").GetComponent<PauseMenu>().Note(true, ssr, "The revelation", true);
+		GameObject.FindGameObjectWithTag("Player").GetComponent<PauseMenu>().Note(true, revelation, "The revelation", true);
 		
 		yield return new WaitForSeconds(23.0f);
 		
@@ -193,8 +193,8 @@ public class AlienAnimation : MonoBehaviour {
 		}
 		Screen.lockCursor = !Screen.lockCursor;
 		
-		string ssr2 = "You suddenly get the feeling that you are beeing watched...";
-		GameObject.FindGameObjectWithTag("Player").GetComponent<PauseMenu>().Note(true, ssr2, "Right behind you!", true);
+		string warning = "You suddenly get the feeling that you are beeing watched...";
+		GameObject.FindGameObjectWithTag("Player").GetComponent<PauseMenu>().Note(true, warning, "Right behind you!", true);
 		
 		yield return new WaitForSeconds(0.2f);
 		
@@ -255,10 +255,9 @@ public class AlienAnimation : MonoBehaviour {
 		yield return StartCoroutine(FadeLabel(1.0f, 0.0f, 1.0f, myGUISkin.label));
 
 		if(alienType == AlienType.Boat) {
-			MeshRenderer[] trans = GetComponentsInChildren<MeshRenderer>();
-			int nius = GetComponentsInChildren<MeshRenderer>().Length;
-			for(int i = 0; i < nius; i++) {
-				trans[i].enabled = true;
+			MeshRenderer[] renderers = GetComponentsInChildren<MeshRenderer>();
+			for(int i = 0; i < renderers.Length; i++) {
+				renderers[i].enabled = true;
 			}
 		}
 		
@@ -359,7 +358,7 @@ public class AlienAnimation : MonoBehaviour {
 	/// <summary>
 	/// Presses the button down by 0.1 and untags it so it cannot be used again.
 	/// </summary>
-	public void doAction(GameObject gameobj2) {
+	public void doAction(GameObject gameobj) {
 			tag = "Untagged";
 			Vector3 pos = transform.position;
 			pos.y = pos.y - 0.1f;

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class Computertext : MonoBehaviour
 {		
-	float baseY;
+	float baseX;
 	float Angle;
 	public float strenght;
 	
@@ -10,8 +10,7 @@ public class Computertext : MonoBehaviour
 	{
 		// Random start phase so that many texts do not sway together.
 		Angle = Random.Range(0,Mathf.PI*2);
-		// The sway is on x, so the stored base is the starting x.
-		baseY = transform.position.x;
+		baseX = transform.position.x;
 	}
 	
 	void FixedUpdate ()
@@ -19,7 +18,7 @@ public class Computertext : MonoBehaviour
 		Angle += strenght * 8;
 		Vector3 pos = transform.position;
 		// Swings x by ±strenght around the base; the phase step per tick also grows with strenght.
-		pos.x = baseY + Mathf.Sin(Angle) * strenght ; 
+		pos.x = baseX + Mathf.Sin(Angle) * strenght ; 
 		transform.position = pos;
 	}
 }

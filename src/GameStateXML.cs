@@ -42,10 +42,10 @@ public class GameStateXML : MonoBehaviour {
 		return XmlizedString;
 	}
 	
-	public static object DeserializeObject(string pXmlizedString, string myType) {
-		Type myType1 = Type.GetType(myType);
+	public static object DeserializeObject(string pXmlizedString, string typeName) {
+		Type myType = Type.GetType(typeName);
 	 
-		XmlSerializer xs = new XmlSerializer(myType1);
+		XmlSerializer xs = new XmlSerializer(myType);
 		MemoryStream memoryStream = new MemoryStream(StringToUTF8ByteArray(pXmlizedString));
 		XmlReaderSettings settings = new XmlReaderSettings();
 		// With a null resolver, external entities and DTD references in loaded XML are not

@@ -18,17 +18,15 @@ public class Moveing : MonoBehaviour {
 
     IEnumerator InnerMove()
     {
-        // This is the same Transform as the one being moved, not a snapshot, so each step lerps
-        // from the current pose and the motion eases out.
-        Transform start = transform;
+        // Each step lerps from the current pose, so the motion eases out.
         // Steps every 0.02 s for time seconds; the fraction reaches 1 on the last step, so the
         // object lands on the target.
         int t = (int)(time / 0.02f);
 
         for (int i = 0; i < t; i++)
         {
-            transform.position = Vector3.Lerp(start.position, target.position, (i + 1f) / t);
-            transform.rotation = Quaternion.Lerp(start.rotation, target.rotation, (i + 1f) / t);
+            transform.position = Vector3.Lerp(transform.position, target.position, (i + 1f) / t);
+            transform.rotation = Quaternion.Lerp(transform.rotation, target.rotation, (i + 1f) / t);
             yield return new WaitForSeconds(0.02f);
         }
     }

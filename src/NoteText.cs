@@ -40,21 +40,21 @@ public class NoteText : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Rebuilds the whole table on every call and copies the one entry at par1 into NoteInfo. Only
+	/// Rebuilds the whole table on every call and copies the one entry at number into NoteInfo. Only
 	/// -1 is rejected up front; any other negative value or anything above 50 throws
 	/// IndexOutOfRangeException from the array access.
 	/// </summary>
-	public void UpdateText(int par1){
+	public void UpdateText(int number){
 
 		// Sentinel for "no note assigned"; returns before storyNumber is overwritten, so the
 		// previous index is kept.
-		if(par1 == -1){
+		if(number == -1){
 				print ("Error no text found");
 			NoteInfo = "No text made";
 			return;
 		}
 		// Stored before the lookup, so a failing index still leaves storyNumber changed.
-		storyNumber = par1;
+		storyNumber = number;
 		// Size 51 covers the highest index used (50 in General). Slots never assigned stay null,
 		// so for example Story index 13 gives NoteInfo = null rather than the "No text made"
 		// message.
@@ -123,8 +123,8 @@ public class NoteText : MonoBehaviour {
 					"As you reach down to inspect it, you realize that perhaps there might be more of them"+
 						" lying around, and that they could explain what happened here.\n\n"+
 							"Better keep your eyes open for more of these.";
-				// Null if par1 names an unfilled Story slot.
-				NoteInfo = texts[par1];
+				// Null if number names an unfilled Story slot.
+				NoteInfo = texts[number];
 				break;
 			case NoteBase.General:
 				// General indices in use: 0 to 10, 20 to 27, 30, and 40 to 50. Entries ending in
@@ -352,13 +352,13 @@ public class NoteText : MonoBehaviour {
 								"But what could've happened if we had succeded?\n"+
 									"If only I knew what it did.\n\n"+
 										"*Entry saved*";
-				// Null if par1 names an unfilled General slot.
-				NoteInfo = texts[par1];
+				// Null if number names an unfilled General slot.
+				NoteInfo = texts[number];
 				break;
 			case NoteBase.Info:
 				// Info indices pair up: 1 and 11, 2 and 12, 10 and 20, an incomplete and a
 				// complete version of the same terminal. They are filled out of numeric order
-				// here, which has no effect since only par1 is read.
+				// here, which has no effect since only number is read.
 				texts[2] = "Super-I. testing\n\n"+
 					"Configuration:\n\n"+
 						"Material:Super-I.\n"+
@@ -408,7 +408,7 @@ public class NoteText : MonoBehaviour {
 
 				// Only indices 1, 2, 10, 11, 12 and 20 hold text for Info; any other value in
 				// range gives null.
-				NoteInfo = texts[par1];
+				NoteInfo = texts[number];
 				break;
 			case NoteBase.Extra:
 				// Extra holds the three locked-door messages: 0 is denied, 1 is granted, 2 is
@@ -431,7 +431,7 @@ public class NoteText : MonoBehaviour {
 									"*Disabled*";
 
 				// Indices 3 to 50 are null for Extra.
-				NoteInfo = texts[par1];
+				NoteInfo = texts[number];
 				break;
 
 			// Reached only for enum values outside the four named members, such as a cast 1.
