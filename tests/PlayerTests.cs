@@ -3,8 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 6 to 10: aim and use, carrying, health and air, notes and passwords, locked doors.</summary>
-public class PlayerJobsTests : World
+/// <summary>Aim and use, carrying, health and air, notes and passwords, locked doors.</summary>
+public class PlayerTests : World
 {
 	GameObject player;
 	HealthandAir Vitals { get { return player.GetComponent<HealthandAir>(); } }
@@ -35,7 +35,7 @@ public class PlayerJobsTests : World
 		return crate;
 	}
 
-	// ---------------- job 6: aim and use ----------------
+	// ---------------- aim and use ----------------
 
 	[Fact]
 	public void AimingAtARodShowsTakeAndAClickTakesIt()
@@ -118,7 +118,7 @@ public class PlayerJobsTests : World
 		Assert.True(Shown("Power level: " + station.prodution));
 	}
 
-	// ---------------- job 7: carrying ----------------
+	// ---------------- carrying ----------------
 
 	[Fact]
 	public void ACrateIsPickedUpCarriedAndDroppedByAClick()
@@ -186,7 +186,7 @@ public class PlayerJobsTests : World
 		Assert.True(button.GetComponent<Collider>().enabled);
 	}
 
-	// ---------------- job 8: health and air ----------------
+	// ---------------- health and air ----------------
 
 	void Dive() { player.transform.position = new Vector3(0, 0, 20); Host.Step(2); }
 
@@ -251,7 +251,7 @@ public class PlayerJobsTests : World
 		Assert.Equal(Vitals.MaximumHealth - expected, Vitals.Health);
 	}
 
-	// ---------------- job 9: notes and passwords ----------------
+	// ---------------- notes and passwords ----------------
 
 	[Fact]
 	public void ANoteOpensWithItsTextPausesAndAClickClosesIt()
@@ -308,7 +308,7 @@ public class PlayerJobsTests : World
 		Assert.False(Has("reserve room"));
 	}
 
-	// ---------------- job 10: locked doors ----------------
+	// ---------------- locked doors ----------------
 
 	// A locked sliding door between two rooms, and its lock panel in front of the player.
 	static Lock LockedDoor(bool powered, float water, bool waterlocked)

@@ -169,7 +169,7 @@ public class StationTests : World
 		Host.Seconds(1);
 	}
 
-	// Job 11
+	// Doors
 	[Fact]
 	public void DoorOpensAsThePlayerWalksInAndClosesAsHeLeaves()
 	{
@@ -287,7 +287,7 @@ public class StationTests : World
 		return door;
 	}
 
-	// Job 12
+	// Flooding
 	[Fact]
 	public void WaterFlowsThroughAnOpenDoorUntilLevel()
 	{
@@ -396,7 +396,7 @@ public class StationTests : World
 		Assert.True(RenderSettings.fog);
 	}
 
-	// Job 13 (and no usable rod keeps the map off)
+	// The power handle (and no usable rod keeps the map off)
 	[Theory]
 	[InlineData(true)]
 	[InlineData(false)]
@@ -485,7 +485,7 @@ public class StationTests : World
 		Assert.False(here.enabled);
 	}
 
-	// Job 14
+	// Power rods
 	[Fact]
 	public void RodsArePickedUpTakenAndPlaced()
 	{
